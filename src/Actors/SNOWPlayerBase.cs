@@ -1,0 +1,11 @@
+using CryEngine;
+
+namespace CryGameCode.Actors
+{
+    /// <summary>
+    /// Player base that skiers and snowboarders share.
+    /// </summary>
+    public abstract class SNOWPlayerBase : Actor
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace CryGameCode.Actors
+{
+    public class Skier : SNOWPlayerBase
+    {
+    }
+}
