@@ -98,10 +98,20 @@ namespace CryGameCode.Tests
         }
 
         [Fact]
-        public void DescentWithoutAnEndTriggerLogs()
+        public void DescentWithoutBothTriggersLogsAndIsRemoved()
         {
             StartGame("Slopes", "<Descent name=\"Half\"><Entity name=\"Start\" type=\"start\"/></Descent>");
             Assert.Contains("Event Half of type Descent was created without valid start and end triggers", Log);
+            Host.Frame();
+            Host.Execute("event_start Half");
+            Assert.Contains("Could not find event named 'Half'", Log);
+
+            // A queued start reaches the event before its removal takes effect.
+            EventManager.Instance.StartEvent("Tail", "Flats");
+            StartGame("Flats", "<Descent name=\"Tail\"><Entity name=\"End\" type=\"end\"/></Descent>");
+            Host.Frame();
+            Assert.Empty(NativeSide.EndedEvents);
+            Assert.False(NativeSide.RaceHudShown);
         }
 
         [Fact]

@@ -71,11 +71,14 @@ namespace CryGameCode.GameRules.Events
                 }
             }
 
-            // OnEnd is hooked only when both triggers were found. Otherwise the event just logs.
+            // OnEnd is hooked only when both triggers were found. Otherwise the event logs and is removed.
             if (StartTrigger != null && EndTrigger != null)
                 EndTrigger.OnEnter += OnEnd;
             else
+            {
                 Debug.LogAlways("Event {0} of type {1} was created without valid start and end triggers, removing..", Name, GetType().Name);
+                Remove();
+            }
         }
 
         protected override bool OnRemove()
@@ -98,11 +101,14 @@ namespace CryGameCode.GameRules.Events
         }
 
         /// <summary>
-        /// StartTrigger must be set. ReceiveUpdates makes OnUpdate refresh the objective marker
-        /// every frame.
+        /// Does nothing without both triggers: a queued start can reach the event before its removal
+        /// takes effect. ReceiveUpdates makes OnUpdate refresh the objective marker every frame.
         /// </summary>
         public override void Activate(ActorBase actor)
         {
+            if (StartTrigger == null || EndTrigger == null)
+                return;
+
             actor.Position = StartTrigger.Position;
             actor.Rotation = StartTrigger.Rotation;
             m_actors.Add(actor);
