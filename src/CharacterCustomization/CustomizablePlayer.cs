@@ -113,8 +113,7 @@ namespace CryGameCode.CharacterCustomization
                 LoadObject(model);
             }
 
-            var params_ = new PhysicalizationParams(PhysicalizationType.Static);
-            Physicalize(params_);
+            Physicalize(new PhysicalizationParams(PhysicalizationType.Static));
 
             PlayAnimation(Animation, AnimationFlags.Loop, 0, 0, 0.175f);
 

@@ -28,9 +28,8 @@ namespace CryGameCode.GameRules.Events
             // The first spawn argument must be an XElement whose Entity children carry name and
             // type attributes.
             var root = args.First() as XElement;
-            var entities = root.Elements("Entity");
 
-            foreach (var entity in entities)
+            foreach (var entity in root.Elements("Entity"))
             {
                 var name = entity.Attribute("name");
                 if (name == null)
@@ -96,8 +95,7 @@ namespace CryGameCode.GameRules.Events
                 return;
 
             // Activate must have run first, which implies EndTrigger is set while Active.
-            var endPos = EndTrigger.Position;
-            NativeGameRulesMethods.ShowObjectiveMarker(true, endPos);
+            NativeGameRulesMethods.ShowObjectiveMarker(true, EndTrigger.Position);
         }
 
         /// <summary>
