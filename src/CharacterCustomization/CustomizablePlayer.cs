@@ -282,10 +282,10 @@ namespace CryGameCode.CharacterCustomization
                     viewParams.Position = Position + viewParams.Rotation.Column1 * distFromPlayer;
 
                     //Move target horizontally
-                    float offsetY = MinOffsetX + (MaxOffsetX - MinOffsetX) * ZoomRatio;
+                    float offsetX = MinOffsetX + (MaxOffsetX - MinOffsetX) * ZoomRatio;
                     // e.g. ZoomRatio 0.5 gives -0.4 + (-1.2 + 0.4) * 0.5 = -0.8 along the right
                     // axis.
-                    viewParams.Position = viewParams.Position + viewParams.Rotation.Column0 * offsetY;
+                    viewParams.Position = viewParams.Position + viewParams.Rotation.Column0 * offsetX;
                     break;
             }
 
